@@ -1,0 +1,23 @@
+/*
+ * Passes the shared Settings instance, its full type name and the executing assembly to
+ * ConfigManager.UpdateConfigFromFolder.
+ */
+using System.Configuration;
+using System.Reflection;
+using ZenroTo.Core.Configs;
+using ZenroTo.Wrapper.WinApi;
+using ZenroTo.Common.ControlSnapIn.Properties;
+
+namespace ZenroTo.Common.ControlSnapIn
+{
+    public static class EntryPoint
+    {
+        public static void Initialization()
+        {
+            ConfigManager.UpdateConfigFromFolder(
+                (ApplicationSettingsBase) Settings.Default,
+                typeof (Settings).FullName,
+                Assembly.GetExecutingAssembly());
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using Ionic.Zip;
+using Microsoft.Win32;
+using System.Reflection;
+using System.Windows;
+namespace UpdateMELDAVIK.Models
+{
+    public class DeleteFolder : BaseOperation
+    {
+        public String Path { get; set; }
+        public String From { get; set; }
+        public DeleteFolder(XmlElement element)
+        {
+            this.From = element.GetAttribute("From");
+            this.Path = element.GetAttribute("Path");
+            this.If_FileExist = element.GetAttribute("If_FileExist");
+            this.If_FileExist_Path = element.GetAttribute("If_FileExist_Path");
+            this.If_RegKeyExist_Name = element.GetAttribute("If_RegKeyExist_Name");
+            this.If_RegKeyExist_Path = element.GetAttribute("If_RegKeyExist_Path");
+            this.If_RegKey_Path = element.GetAttribute("If_RegKey_Path");
+            this.If_RegKey_Name = element.GetAttribute("If_RegKey_Name");
+            this.If_RegKey_Value = element.GetAttribute("If_RegKey_Value");
+        }
+        public override void Operation()
+        {
+            try
+            {
+                string value = "";
+                string fromTemp = From;
+
+
+                switch (Path.ToLower())
+                {
+                    case "complex":
+                        value = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                        value = value.Remove(value.LastIndexOf("\\") + 1);
+                        From = value + From;
+                        break;
+                    case "system":
+                        value = Environment.SystemDirectory;
+                        value = value.Remove(value.LastIndexOf("\\") + 1);
+                        value += "System";
+                        From = value + From;
+                        break;
+                    case "system32":
+                        value = Environment.SystemDirectory;
+                        From = value + "\\" + From;
+                        break;
+                    case "mqexits":
+                        RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
+                        value = baseKey.GetValue("FilePath").ToString();
+                        From = value + "\\exits\\" + From;
+                        break;
+                }
+                try
+                {
+                    Directory.CreateDirectory(WorkDir + fromTemp);
+                    foreach (string dirPath in Directory.GetDirectories(From, "*", SearchOption.AllDirectories))
+                        if (!System.IO.Directory.Exists(System.IO.Path.Combine(WorkDir + fromTemp, dirPath.Substring(From.Length).TrimStart(new[] { '\\' }))))
+                            Directory.CreateDirectory(System.IO.Path.Combine(WorkDir + fromTemp, dirPath.Substring(From.Length).TrimStart(new[] { '\\' })));
+                    foreach (string newPath in Directory.GetFiles(From, "*", SearchOption.AllDirectories))
+                        File.Copy(newPath, System.IO.Path.Combine(WorkDir + fromTemp, newPath.Substring(From.Length).TrimStart(new[] { '\\' })), true);
+                }
+                catch (System.IO.FileNotFoundException) { }
+                catch (Exception ex)
+                {
+                    LogInfo = ReturnLogInfo(ex.Message);
+                }
+
+
+                Directory.Delete(From, true);
+                LogInfo = ReturnLogInfo(null);
+            }
+            catch (Exception ex)
+            {
+                OperationWithErrors = true;
+                MessageBox.Show(ex.Message, "Обновление СПФИ: Удаление каталога");
+                LogInfo = ReturnLogInfo(ex.Message);
+            }
+
+
+        }
+
+        public override string ReturnDesciption()
+        {
+            return "Удаление каталога " + this.From;
+        }
+        public override string ReturnLogInfo(String ErrorDescription)
+        {
+            String returnValue = "";
+            if (ErrorDescription == null)
+            {
+                returnValue = DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "DeleteFolder: Удаление каталога (" + this.Path + ") " + this.From + "\r\n" +
+                                    new String(' ', 22) + "Статус: УСПЕШНО";
+            }
+            else if ((ErrorDescription == "Операция была пропущена."))
+            {
+                returnValue = DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "DeleteFolder: Удаление каталога (" + this.Path + ") " + this.From + "\r\n" +
+                                    new String(' ', 22) + "Статус: НЕ ВЫПОЛНЯЛОСЬ ";
+            }
+            else
+            {
+                returnValue = DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "DeleteFolder: Удаление каталога (" + this.Path + ") " + this.From + "\r\n" +
+                                    new String(' ', 22) + "Статус: ОШИБКА - " + ErrorDescription.TrimEnd();
+            }
+
+            return returnValue;
+        }
+    }
+}
