@@ -72,7 +72,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
         /// <returns>Ключ базовых настроек</returns>
         public static RegistryKey GetBaseBTCKey()
         {
-            return _baseBTCKey.GetOrOpenEx(Properties.Settings.Default.BaseBTCKey, false);
+            return _baseBTCKey.GetOrOpenEx(Properties.Settings.Default.BaseVELVEROKey, false);
         }
 
         /// <summary>

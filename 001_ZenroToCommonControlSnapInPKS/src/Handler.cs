@@ -62,7 +62,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
                 Name = keyName;
 
                 // Получаем необходимые значения из реестра
-                RunMode = RegKey.GetValueEx<int>(Resources.RegKey_AutoRun, 0) == 0 ? RunType.Manual : RunType.Period;
+                RunMode = RegKey.GetValueEx<int>(Resources.RegKey_AutoRun, 0) == 0 ? RunType.Manual : RunType.Auto;
                 StartView = (ProcessWindowStyle)RegKey.GetValueEx<int>(Resources.RegKey_StartView, ProcessWindowStyle.Normal);
 
                 FileName = RegKey.GetValueEx<string>(Resources.RegKey_FileName, string.Empty);

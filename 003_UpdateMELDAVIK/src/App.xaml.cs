@@ -5,7 +5,7 @@ using System.Windows;
 using System.IO;
 using System.Reflection;
 using Ionic.Zip;
-using UpdateMELDAVIK.Views;
+using UpdateMELDAVIK;
 
 namespace UpdateMELDAVIK
 {

@@ -139,7 +139,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS.HandlersSheet
                             {
                                 if (action.DisplayName.Equals(Resources.ActionHandleDialog))
                                 {
-                                    action.Enabled = Handler.HandlerState.Ready == taskState;
+                                    action.Enabled = Handler.HandlerState.Working == taskState;
                                 }
                                 if (action.DisplayName.Equals(Resources.ActionRunName))
                                 {
@@ -151,7 +151,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS.HandlersSheet
                                 }
                                 if (action.DisplayName.Equals(Resources.ActionSuspendName))
                                 {
-                                    action.Enabled = Handler.HandlerState.Ready == taskState;
+                                    action.Enabled = Handler.HandlerState.Working == taskState;
                                 }
                                 if (action.DisplayName.Equals(Resources.ActionResumeName))
                                 {
@@ -197,7 +197,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS.HandlersSheet
                                             DisplayName = Resources.ActionHandleDialog,
                                             Description = Resources.ActionHandleDialogDescription,
                                             Tag = ActionName.ShowDialog,
-                                            Enabled = Handler.HandlerState.Ready == taskState,
+                                            Enabled = Handler.HandlerState.Working == taskState,
                                             ImageIndex = 5
                                         };
 
@@ -234,7 +234,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS.HandlersSheet
                                               DisplayName = Resources.ActionSuspendName,
                                               Description = Resources.ActionSuspendHandlerDescription,
                                               Tag = ActionName.SuspendAsync,
-                                              Enabled = Handler.HandlerState.Ready == taskState,
+                                              Enabled = Handler.HandlerState.Working == taskState,
                                               ImageIndex = 12
                                           };
 

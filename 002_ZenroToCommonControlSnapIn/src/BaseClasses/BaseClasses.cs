@@ -577,7 +577,8 @@ namespace ZenroTo.Common.ControlSnapIn.BaseClasses
         {
             if (InnerProcess == null) return HandlerState.Stopped;
             if (InnerProcess.HasExited) return HandlerState.Stopped;
-            if (!InnerProcess.Responding) return HandlerState.Unknown;
+            // Mono has no windows to ask and always answers false, so only Windows' answer counts.
+            if (!InnerProcess.Responding && Type.GetType("Mono.Runtime") == null) return HandlerState.Unknown;
             return RegState;
         }
 

@@ -7,7 +7,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Ionic.Zip;
 using Microsoft.Win32;
-using UpdateMELDAVIK.ViewModel;
+using UpdateMELDAVIK.ViewModels;
 
 namespace UpdateMELDAVIK.Models
 {

@@ -13,7 +13,7 @@ using Ionic.Zip;
 using Microsoft.Win32;
 
 using UpdateMELDAVIK.Models;
-using UpdateMELDAVIK.Views;
+using UpdateMELDAVIK;
 
 using GalaSoft.MvvmLight.Command;
 
