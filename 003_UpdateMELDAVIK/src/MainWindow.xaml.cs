@@ -170,6 +170,7 @@ namespace UpdateMELDAVIK
                 StartGrid.Visibility = Visibility.Collapsed;
             };
             storyboard.Begin();
+            (DataContext as ViewModels.ViewModel).InstallCommand.Execute(null);
         }
 
         private void Minimize_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

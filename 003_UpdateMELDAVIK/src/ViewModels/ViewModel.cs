@@ -253,6 +253,18 @@ namespace UpdateMELDAVIK.ViewModels
                 case "renamefile":
                     return new RenameFile(element);
 
+                //Операции с папками
+                case "copyfolder":
+                    return new CopyFolder(element);
+                case "createfolder":
+                    return new CreateFolder(element);
+                case "deletefolder":
+                    return new DeleteFolder(element);
+                case "movefolder":
+                    return new MoveFolder(element);
+                case "renamefolder":
+                    return new RenameFolder(element);
+
                 //Бэкап значения ключа
                 case "backupregkey":
                     return new BackupRegKey(element);
