@@ -53,6 +53,11 @@ namespace Tests
         {
             TestRegistry.Open("Options").Close();
             Host = new MmcHost.ConsoleHost(new SnapInPKS(), Output);
+
+            // The handlers' and modules' first lookups of their processes run in the background.
+            Host.Execute("show 1");
+            Host.Execute("show 0");
+            Thread.Sleep(1000);
         }
 
         /// <summary>
@@ -101,6 +106,25 @@ namespace Tests
             TestRegistry.WaitFor(() => _host.View.ResultNodes[row].ImageIndex == IconLoader.GetHandlerIconId(state));
         }
 
+        /// <summary>
+        /// Until a started handler publishes its handle, the list shows the state its key last held
+        /// and messages go to the handle there.
+        /// </summary>
+        private static void WaitForPublished(string handler)
+        {
+            TestRegistry.WaitFor(() =>
+                {
+                    try
+                    {
+                        return !Process.GetProcessById((int) TestRegistry.Open(@"Registration\Handlers\" + handler).GetValue("HWND", 0)).HasExited;
+                    }
+                    catch (ArgumentException)
+                    {
+                        return false;
+                    }
+                });
+        }
+
         [Fact]
         public void Console_loads_after_the_installation_check_and_registers_its_launch()
         {
@@ -135,6 +159,7 @@ namespace Tests
         public void One_handler_runs_suspends_resumes_shows_and_stops()
         {
             Do("select 1", Run);
+            WaitForPublished("Sender");
             WaitForState(Sender, State.Working);
 
             Do("select 1", Suspend);
@@ -152,6 +177,8 @@ namespace Tests
         public void Bulk_actions_reach_every_handler_and_run_auto_only_the_automatic_one()
         {
             Do(RunAll);
+            WaitForPublished("Receiver");
+            WaitForPublished("Sender");
             WaitForState(Receiver, State.Working);
             WaitForState(Sender, State.Working);
             Do(SuspendAll);
@@ -165,6 +192,7 @@ namespace Tests
             WaitForState(Sender, State.Stopped);
 
             Do(RunAuto);
+            WaitForPublished("Receiver");
             WaitForState(Receiver, State.Working);
             Thread.Sleep(1000);
             Assert.Equal(IconLoader.GetHandlerIconId(State.Stopped), _host.View.ResultNodes[Sender].ImageIndex);
@@ -214,7 +242,7 @@ namespace Tests
             var binPath = (string) TestRegistry.Open(@"Options\Client").GetValue("BinPath");
             var param = (string) TestRegistry.Open(@"Registration\Handlers\Sender").GetValue("Param");
             Process.Start(new ProcessStartInfo(binPath + @"\HandlerStandIn.exe", param) { UseShellExecute = false });
-            Thread.Sleep(1000);
+            WaitForPublished("Sender");
 
             Do("refresh");
             WaitForState(Sender, State.Working);
