@@ -179,17 +179,14 @@ namespace Tests
             Do(RunAll);
             WaitForPublished("Receiver");
             WaitForPublished("Sender");
-            WaitForState(Receiver, State.Working);
-            WaitForState(Sender, State.Working);
-            Do(SuspendAll);
-            WaitForState(Receiver, State.Suspended);
-            WaitForState(Sender, State.Suspended);
-            Do(ResumeAll);
-            WaitForState(Receiver, State.Working);
-            WaitForState(Sender, State.Working);
-            Do(StopAll);
-            WaitForState(Receiver, State.Stopped);
-            WaitForState(Sender, State.Stopped);
+            // Run all again leaves the running handlers alone.
+            foreach (var step in new[] { Tuple.Create(RunAll, State.Working), Tuple.Create(SuspendAll, State.Suspended),
+                                         Tuple.Create(ResumeAll, State.Working), Tuple.Create(StopAll, State.Stopped) })
+            {
+                Do(step.Item1);
+                WaitForState(Receiver, step.Item2);
+                WaitForState(Sender, step.Item2);
+            }
 
             Do(RunAuto);
             WaitForPublished("Receiver");
