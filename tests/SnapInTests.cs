@@ -46,13 +46,12 @@ namespace Tests
 
     public sealed class ConsoleFixture : IDisposable
     {
-        public readonly StringWriter Output = new StringWriter();
         public readonly MmcHost.ConsoleHost Host;
 
         public ConsoleFixture()
         {
             TestRegistry.Open("Options").Close();
-            Host = new MmcHost.ConsoleHost(new SnapInPKS(), Output);
+            Host = new MmcHost.ConsoleHost(new SnapInPKS(), new StringWriter());
 
             // The handlers' and modules' first lookups of their processes run in the background.
             Host.Execute("show 1");

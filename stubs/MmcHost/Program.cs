@@ -42,7 +42,7 @@ namespace MmcHost
         /// Writes the keys of the data file under HKEY_LOCAL_MACHINE, each one emptied first of what
         /// an earlier seed or run left in it.
         /// </summary>
-        public static void Seed(string dataFile)
+        private static void Seed(string dataFile)
         {
             RegistryKey key = null;
             foreach (var raw in File.ReadAllLines(dataFile))
