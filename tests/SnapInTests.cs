@@ -11,7 +11,6 @@ using Microsoft.Win32;
 using Xunit;
 using ZenroTo.Common.ControlSnapIn.PKS;
 using ZenroTo.Common.ControlSnapIn.Service;
-using ZenroTo.Common.ControlSnapIn.Util;
 using State = ZenroTo.Common.ControlSnapIn.BaseClasses.HandlerBase.HandlerState;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -139,10 +138,21 @@ namespace Tests
         }
 
         [Fact]
-        public void Installation_check_fails_without_the_complex()
+        public void Console_ends_without_the_complex()
         {
-            Assert.False(ToSManager.Check(null, TypeOfService.PKS));
-            Assert.False(ToSManager.Check(Registry.LocalMachine.CreateSubKey(@"SOFTWARE\EMPTY"), TypeOfService.PKS));
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(TestRegistry.Folder, "MmcHost.exe") + "\"")
+                {
+                    UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
+                };
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            using (var host = Process.Start(start))
+            {
+                host.StandardInput.Write("tree\nquit\n");
+                host.StandardInput.Close();
+                Assert.Equal("", host.StandardOutput.ReadToEnd());
+                host.WaitForExit();
+                Assert.NotEqual(0, host.ExitCode);
+            }
         }
 
         [Fact]

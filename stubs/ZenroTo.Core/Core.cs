@@ -132,16 +132,18 @@ namespace ZenroTo.Core.ProcessEx
         private const string LaunchValue = "ConsoleProcessId";
 
         /// <summary>
-        /// Records in the key that the console runs, as this process's id.
+        /// Records in the key that the console runs, as this process's id; no key, no record.
         /// </summary>
         public static void RegisterLaunch(RegistryKey key)
         {
+            if (key == null) return;
             key.SetValue(LaunchValue, Process.GetCurrentProcess().Id, RegistryValueKind.DWord);
             key.Flush();
         }
 
         public static void DeregisterLaunch(RegistryKey key)
         {
+            if (key == null) return;
             key.DeleteValue(LaunchValue, false);
             key.Flush();
         }

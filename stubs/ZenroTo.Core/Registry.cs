@@ -3,7 +3,7 @@
  * Mono's registry emulation keeps one cache per key folder for as long as a key on it is open and
  * never reads its file again, so a key the console keeps open would not see another process's
  * writes, as the Windows registry does. Once a key is opened through GetOrOpenEx, a timer reloads
- * every cached folder whose file another process has changed.
+ * every cached folder when it first sees it and whenever another process has changed its file.
  */
 using System;
 using System.Collections;
@@ -18,13 +18,13 @@ namespace ZenroTo.Core.Extensions
     public static class RegistryExtensions
     {
         /// <summary>
-        /// A null key opens the path under LocalMachine, creating it when writable.
+        /// A null key opens the path under LocalMachine; a missing key stays null.
         /// </summary>
         public static RegistryKey GetOrOpenEx(this RegistryKey key, string path, bool writable)
         {
             FollowOtherProcesses();
             if (key != null) return key;
-            return writable ? Registry.LocalMachine.CreateSubKey(path) : Registry.LocalMachine.OpenSubKey(path);
+            return Registry.LocalMachine.OpenSubKey(path, writable);
         }
 
         public static T GetValueEx<T>(this RegistryKey key, string name, object defaultValue)
@@ -58,7 +58,7 @@ namespace ZenroTo.Core.Extensions
 
                             var written = File.GetLastWriteTimeUtc(path);
                             DateTime known;
-                            if (seen.TryGetValue(handler, out known) && written != known && !(bool) dirty.GetValue(handler))
+                            if ((!seen.TryGetValue(handler, out known) || written != known) && !(bool) dirty.GetValue(handler))
                             {
                                 lock (handler)
                                 {
