@@ -28,7 +28,15 @@ namespace Tests
         {
             var registry = Path.Combine(Path.GetTempPath(), "zenroto-tests-" + Process.GetCurrentProcess().Id);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
-            Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Folder, "MmcHost.exe") + "\" seed") { UseShellExecute = false }).WaitForExit();
+            Process.Start(Host("seed")).WaitForExit();
+        }
+
+        /// <summary>
+        /// The example host as a process of its own, started as the README starts it.
+        /// </summary>
+        public static ProcessStartInfo Host(string arguments)
+        {
+            return new ProcessStartInfo("mono", "\"" + Path.Combine(Folder, "MmcHost.exe") + "\" " + arguments) { UseShellExecute = false };
         }
 
         public static RegistryKey Open(string path)
@@ -140,10 +148,8 @@ namespace Tests
         [Fact]
         public void Console_ends_without_the_complex()
         {
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(TestRegistry.Folder, "MmcHost.exe") + "\"")
-                {
-                    UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
-                };
+            var start = TestRegistry.Host(string.Empty);
+            start.RedirectStandardInput = start.RedirectStandardOutput = true;
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
             using (var host = Process.Start(start))
             {
