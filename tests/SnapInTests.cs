@@ -55,10 +55,12 @@ namespace Tests
     {
         public readonly MmcHost.ConsoleHost Host;
 
+        public readonly StringWriter Output = new StringWriter();
+
         public ConsoleFixture()
         {
             TestRegistry.Open("Options").Close();
-            Host = new MmcHost.ConsoleHost(new SnapInPKS(), new StringWriter());
+            Host = new MmcHost.ConsoleHost(new SnapInPKS(), Output);
 
             // The handlers' and modules' first lookups of their processes run in the background.
             Host.Execute("show 1");
@@ -96,9 +98,12 @@ namespace Tests
 
         private readonly MmcHost.ConsoleHost _host;
 
+        private readonly StringWriter _output;
+
         public SnapInTests(ConsoleFixture fixture)
         {
             _host = fixture.Host;
+            _output = fixture.Output;
             _host.Execute("show 0");
         }
 
@@ -227,6 +232,7 @@ namespace Tests
         {
             var runMode = _host.View.ResultNodes[Sender].SubItemDisplayNames[1];
             Do("select 1", "properties", "set RunMode=Auto", "set StartView=Minimized", "apply");
+            Assert.EndsWith("applied: True", _output.ToString().TrimEnd());
 
             var key = TestRegistry.Open(@"Registration\Handlers\Sender");
             Assert.Equal(2, key.GetValue("Autorun"));

@@ -145,8 +145,11 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
 
                 return _modules;
             }
-            catch
+            catch (System.Exception ex)
             {
+                // Запись в лог
+                Core.Event.Logging.Instance.Put(ex);
+
                 return new List<Module>(0);
             }
         }
@@ -170,8 +173,11 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
                     _handlers = initializeList.Where(n => n.Enable).OrderBy(n => n.Name).ToList();
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                // Запись в лог
+                Core.Event.Logging.Instance.Put(ex);
+
                 return new List<Handler>(0);
             }
 

@@ -40,11 +40,13 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
                     this.RegKey.SetValue(Resources.RegKey_StartView, (int)this.StartView, RegistryValueKind.DWord);
 
                     this.RegKey.Flush();
+
+                    return true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw ex.InnerException;
+                throw;
             }
 
             return false;
@@ -106,9 +108,9 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw ex.InnerException;
+                throw;
             }
 
             return list;

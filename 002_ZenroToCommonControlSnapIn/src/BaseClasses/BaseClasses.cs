@@ -109,17 +109,20 @@ namespace ZenroTo.Common.ControlSnapIn.BaseClasses
 
         /// <summary>
         /// Each read refreshes the cached Process. Once it has exited, the read clears it through
-        /// the setter, which raises Updated, so callers see null for a finished program.
+        /// the setter, which raises Updated, so callers see null for a finished program. The field
+        /// is read once, since another thread may clear it meanwhile.
         /// </summary>
         protected Process InnerProcess
         {
             get
             {
-                if (_process != null)
-                {
-                    _process.Refresh();
+                var process = _process;
 
-                    if (_process == null || _process.HasExited)
+                if (process != null)
+                {
+                    process.Refresh();
+
+                    if (process.HasExited)
                     {
                         InnerProcess = null;
                     }
@@ -570,15 +573,16 @@ namespace ZenroTo.Common.ControlSnapIn.BaseClasses
         /// <summary>
         /// The order of tests matters. No process, or an exited one, gives Stopped; a process that
         /// is not responding gives Unknown; only a live, responding process reports the registry
-        /// value. Each InnerProcess read may clear the process, which re-enters UpdateState on this
-        /// thread.
+        /// value. InnerProcess is read once: the read may clear the process, which re-enters
+        /// UpdateState on this thread, and a second read would then give null.
         /// </summary>
         private HandlerState GetCurrentState()
         {
-            if (InnerProcess == null) return HandlerState.Stopped;
-            if (InnerProcess.HasExited) return HandlerState.Stopped;
+            var process = InnerProcess;
+            if (process == null) return HandlerState.Stopped;
+            if (process.HasExited) return HandlerState.Stopped;
             // Mono has no windows to ask and always answers false, so only Windows' answer counts.
-            if (!InnerProcess.Responding && Type.GetType("Mono.Runtime") == null) return HandlerState.Unknown;
+            if (!process.Responding && Type.GetType("Mono.Runtime") == null) return HandlerState.Unknown;
             return RegState;
         }
 

@@ -52,8 +52,7 @@ namespace ZenroTo.Common.ControlSnapIn.Property
         {
             _handler.RunMode = (HandlerBase.RunType) _runMode.SelectedItem;
             _handler.StartView = (ProcessWindowStyle) _startView.SelectedItem;
-            _handler.SaveFields();
-            return true;
+            return _handler.SaveFields();
         }
     }
 }
