@@ -92,7 +92,64 @@ namespace Tests
 
             model.CancelCommand.Execute(null);
             Assert.Equal(2, model.Phase.phase);
-            Assert.True(model.InstallCommand.CanExecute(null));
+            Assert.False(model.InstallCommand.CanExecute(null));
+
+            // A product not installed yet has no version to show.
+            Assert.Equal("Текущая версия ", Load(Package.Replace("<target>PKS", "<target>GATE")).Info.TargetVersion);
+        }
+
+        /// <summary>
+        /// Runs one operation of the package's command list as Install runs it.
+        /// </summary>
+        private static BaseOperation Run(string command)
+        {
+            var document = new XmlDocument();
+            document.LoadXml(command);
+            var operation = (BaseOperation) new ViewModel().GetOperation(document.DocumentElement);
+            operation.WorkDir = Directory.CreateDirectory("Backups/work").FullName + "/";
+            operation.RunOperation();
+            return operation;
+        }
+
+        [Fact]
+        public void Registry_values_keep_their_types_when_written_and_renamed()
+        {
+            Load(Package);
+            Run(@"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Bin"" Type=""REG_BINARY"">0A0B</changevalueregkey>");
+            Run(@"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Multi"" Type=""REG_MULTI_SZ"">one</changevalueregkey>");
+            Run(@"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Big"" Type=""REG_QWORD"">5000000000</changevalueregkey>");
+            Run(@"<renamevalueregkey Path=""SOFTWARE\UPDT"" Key=""Big"">Renamed</renamevalueregkey>");
+
+            var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\UPDT");
+            Assert.Equal(new byte[] { 10, 11 }, key.GetValue("Bin"));
+            Assert.Equal(new[] { "one" }, key.GetValue("Multi"));
+            Assert.Equal(RegistryValueKind.QWord, key.GetValueKind("Renamed"));
+            Assert.Equal(5000000000L, key.GetValue("Renamed"));
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\UPDT");
+        }
+
+        [Fact]
+        public void An_extension_mask_takes_only_the_names_that_end_with_it()
+        {
+            Load(Package);
+            Directory.CreateDirectory("logs");
+            File.WriteAllText("logs/a.txt", "");
+            File.WriteAllText("logs/a.txt.bak", "");
+            Run(@"<deletefile Path="""" From=""logs/"">*.txt</deletefile>");
+            Assert.Equal(new[] { "a.txt.bak" }, Directory.GetFiles("logs").Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void A_folder_whose_backup_fails_is_neither_deleted_nor_renamed()
+        {
+            Load(Package);
+            Directory.CreateDirectory("keep");
+            File.WriteAllText(Directory.CreateDirectory("Backups/work").FullName + "/keep", "");
+
+            Assert.Equal(Status.OperationWithErrors, (Status) Run(@"<deletefolder Path="""" From=""keep/"" />").Status);
+            Assert.Equal(Status.OperationWithErrors, (Status) Run(@"<renamefolder Path="""" To=""keep/"" NewName=""gone"" />").Status);
+            Assert.True(Directory.Exists("keep"));
+            Assert.False(Directory.Exists("gone"));
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace UpdateMELDAVIK
                             string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                             string pathToDataFolder = path.Remove(path.LastIndexOf("\\") + 1) + "Backups\\DATA";
 
-                            DirectoryInfo x = new DirectoryInfo(pathToDataFolder);
+                            DirectoryInfo x = Directory.CreateDirectory(pathToDataFolder);
                             foreach (FileInfo f in x.GetFiles("*.*", SearchOption.AllDirectories))
                             {
                                 File.Delete(f.FullName);
@@ -58,8 +58,8 @@ namespace UpdateMELDAVIK
                             screen.Show(true);
                             try
                             {
-                                ZipFile zip = new ZipFile(s);
-                                zip.ExtractAll(pathToDataFolder);
+                                using (ZipFile zip = new ZipFile(s))
+                                    zip.ExtractAll(pathToDataFolder);
                             }
                             catch (Exception ex)
                             {

@@ -27,6 +27,7 @@ namespace UpdateMELDAVIK
         public Loading(bool _silence, string reg)
         {
             hide = _silence;
+            registration = reg;
 
             InitializeComponent();
 
@@ -40,11 +41,11 @@ namespace UpdateMELDAVIK
             {
                 MinHeight = 680;
                 MinWidth = 468;
-                Width = ActualHeight * 11 / 16;
+                Loaded += delegate { Width = ActualHeight * 11 / 16; };
             }
             else
             {
-                Width = ActualHeight * 11 / 16;
+                Loaded += delegate { Width = ActualHeight * 11 / 16; };
             }
 
 

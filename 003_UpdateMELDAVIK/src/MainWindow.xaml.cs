@@ -33,11 +33,11 @@ namespace UpdateMELDAVIK
                 {
                     this.MinHeight = 680;
                     this.MinWidth = 468;
-                    this.Width = this.ActualHeight * 0.6875;
+                    this.Loaded += delegate { this.Width = this.ActualHeight * 0.6875; };
                 }
                 else
                 {
-                    this.Width = this.ActualHeight * 0.6875;
+                    this.Loaded += delegate { this.Width = this.ActualHeight * 0.6875; };
                 }
 
                 var storyboard = new Storyboard();

@@ -28,7 +28,7 @@ namespace UpdateMELDAVIK.Models
                             Directory.SetValue(this.Key, this.Value, RegistryValueKind.String);
                             break;
                         case "REG_MULTI_SZ":
-                            Directory.SetValue(this.Key, this.Value, RegistryValueKind.MultiString);
+                            Directory.SetValue(this.Key, new[] { this.Value }, RegistryValueKind.MultiString);
                             break;
                         case "REG_EXPAND_SZ":
                             Directory.SetValue(this.Key, this.Value, RegistryValueKind.ExpandString);
@@ -40,7 +40,8 @@ namespace UpdateMELDAVIK.Models
                             Directory.SetValue(this.Key, this.Value, RegistryValueKind.DWord);
                             break;
                         case "REG_BINARY":
-                            Directory.SetValue(this.Key, this.Value, RegistryValueKind.Binary);
+                            // Двоичные данные задаются шестнадцатеричной строкой
+                            Directory.SetValue(this.Key, System.Runtime.Remoting.Metadata.W3cXsd2001.SoapHexBinary.Parse(this.Value).Value, RegistryValueKind.Binary);
                             break;
                         case "REG_NONE":
                             Directory.SetValue(this.Key, this.Value, RegistryValueKind.None);
@@ -48,6 +49,8 @@ namespace UpdateMELDAVIK.Models
                         case "Unknown":
                             Directory.SetValue(this.Key, this.Value, RegistryValueKind.Unknown);
                             break;
+                        default:
+                            throw new ArgumentException("Неизвестный тип значения: " + this.Type);
                     }
                 }
                 this.LogInfo = ReturnLogInfo(null);

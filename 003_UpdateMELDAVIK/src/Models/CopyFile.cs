@@ -43,7 +43,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         workFrom = Environment.SystemDirectory;
                         workFrom = workFrom.Remove(workFrom.LastIndexOf("\\") + 1);
-                        workFrom = workFrom + "System";
+                        workFrom = workFrom + "System\\";
                         this.To = workFrom + this.To;
                         break;
                     case "system32":
@@ -109,7 +109,7 @@ namespace UpdateMELDAVIK.Models
                         }
                         else
                         {
-                            if (file.Name.Contains(this.file.Substring(this.file.LastIndexOf('\\') + 1).Substring(1)))
+                            if (file.Name.EndsWith(this.file.Substring(this.file.LastIndexOf('\\') + 1).Substring(1)))
                             {
                                 if (file.Name != "update.spficonf" && file.Name != "LogUpdate.txt")
                                 {

@@ -46,7 +46,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         value = Environment.SystemDirectory;
                         value = value.Remove(value.LastIndexOf("\\") + 1);
-                        value += "System";
+                        value += "System\\";
                         From = value + From;
                         break;
                     case "system32":
@@ -72,7 +72,7 @@ namespace UpdateMELDAVIK.Models
                         case "system":
                             value = Environment.SystemDirectory;
                             value = value.Remove(value.LastIndexOf("\\") + 1);
-                            value += "System";
+                            value += "System\\";
                             To = value + To;
                             break;
                         case "system32":
@@ -98,7 +98,7 @@ namespace UpdateMELDAVIK.Models
                         case "system":
                             value = Environment.SystemDirectory;
                             value = value.Remove(value.LastIndexOf("\\") + 1);
-                            value += "System";
+                            value += "System\\";
                             To = value + To;
                             break;
                         case "system32":
@@ -128,6 +128,8 @@ namespace UpdateMELDAVIK.Models
                     catch (Exception ex)
                     {
                         LogInfo = ReturnLogInfo(ex.Message);
+                        OperationWithErrors = true;
+                        return;
                     }
 
                     Directory.CreateDirectory(To);

@@ -39,7 +39,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         value = Environment.SystemDirectory;
                         value = value.Remove(value.LastIndexOf("\\") + 1);
-                        value += "System";
+                        value += "System\\";
                         To = value + To;
                         break;
                     case "system32":

@@ -43,7 +43,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         workFrom = Environment.SystemDirectory;
                         workFrom = workFrom.Remove(workFrom.LastIndexOf("\\") + 1);
-                        workFrom = workFrom + "System";
+                        workFrom = workFrom + "System\\";
                         this.From = workFrom + this.From;
                         break;
                     case "system32":
@@ -77,6 +77,7 @@ namespace UpdateMELDAVIK.Models
                                     ss += DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "DeleteFile: Удаление файла " + file.Name + " из каталога: (" + this.Path + ") " + this.From + "\r\n" +
                                                                          new string(' ', 22) + "Статус: ОШИБКА - " + ex.Message.TrimEnd() + "\r\n";
                                     this.OperationWithErrors = true;
+                                    continue;
                                 }
                                 try
                                 {
@@ -94,7 +95,7 @@ namespace UpdateMELDAVIK.Models
                         }
                         else
                         {
-                            if (file.Name.Contains(this.file.Substring(1)))
+                            if (file.Name.EndsWith(this.file.Substring(1)))
                             {
                                 if (file.Name != "update.spficonf" && file.Name != "LogUpdate.txt")
                                 {
@@ -109,6 +110,7 @@ namespace UpdateMELDAVIK.Models
                                         ss += DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "DeleteFile: Удаление файла " + file.Name + " из каталога: (" + this.Path + ") " + this.From + "\r\n" +
                                                                         new string(' ', 22) + "Статус: ОШИБКА - " + ex.Message.TrimEnd() + "\r\n";
                                         this.OperationWithErrors = true;
+                                        continue;
                                     }
                                     try
                                     {
@@ -139,6 +141,8 @@ namespace UpdateMELDAVIK.Models
                     catch (Exception ex)
                     {
                         this.LogInfo = ReturnLogInfo(ex.Message);
+                        this.OperationWithErrors = true;
+                        return;
                     }
                     System.IO.File.Delete(this.From + this.file);
                     this.LogInfo = ReturnLogInfo(null);

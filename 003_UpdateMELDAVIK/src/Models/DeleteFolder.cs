@@ -42,7 +42,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         value = Environment.SystemDirectory;
                         value = value.Remove(value.LastIndexOf("\\") + 1);
-                        value += "System";
+                        value += "System\\";
                         From = value + From;
                         break;
                     case "system32":
@@ -68,6 +68,8 @@ namespace UpdateMELDAVIK.Models
                 catch (Exception ex)
                 {
                     LogInfo = ReturnLogInfo(ex.Message);
+                    OperationWithErrors = true;
+                    return;
                 }
 
 

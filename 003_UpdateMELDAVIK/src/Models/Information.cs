@@ -43,9 +43,18 @@ namespace UpdateMELDAVIK.Models
         public String TargetVersion
         {
             // The registry key is opened on every read, so a refresh shows the current installed
-            // version. PKS and PKV read the same key.
-            get => _TargetVersion == "GATE" ? "Текущая версия " + Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\VELVERO\\ITS_GATE\\Options\\GATE").GetValue("UpdateVersion").ToString() : _TargetVersion == "PKS" ? "Текущая версия " + Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\VELVERO\\ITS_PKS\\Options\\Client").GetValue("UpdateVersion").ToString() : _TargetVersion == "PKV" ? "Текущая версия " + Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\VELVERO\\ITS_PKS\\Options\\Client").GetValue("UpdateVersion").ToString() : _TargetVersion;
+            // version. PKS and PKV read the same key; a product not installed yet shows no number.
+            get => _TargetVersion == "GATE" ? "Текущая версия " + ReadVersion("Software\\VELVERO\\ITS_GATE\\Options\\GATE") : _TargetVersion == "PKS" ? "Текущая версия " + ReadVersion("Software\\VELVERO\\ITS_PKS\\Options\\Client") : _TargetVersion == "PKV" ? "Текущая версия " + ReadVersion("Software\\VELVERO\\ITS_PKS\\Options\\Client") : _TargetVersion;
             set { _TargetVersion = value; OnPropertyChanged("TargetVersion"); }
+        }
+
+        /// <summary>
+        /// Reads UpdateVersion under the local machine key and closes the key; null when either is missing.
+        /// </summary>
+        private static string ReadVersion(string path)
+        {
+            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(path))
+                return key?.GetValue("UpdateVersion")?.ToString();
         }
 
         public String Update

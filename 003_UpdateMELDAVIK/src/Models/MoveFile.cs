@@ -47,7 +47,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         workFrom = Environment.SystemDirectory;
                         workFrom = workFrom.Remove(workFrom.LastIndexOf("\\") + 1);
-                        workFrom = workFrom + "System";
+                        workFrom = workFrom + "System\\";
                         this.From = workFrom + this.From;
                         break;
                     case "system32":
@@ -72,7 +72,7 @@ namespace UpdateMELDAVIK.Models
                         case "system":
                             workFrom = Environment.SystemDirectory;
                             workFrom = workFrom.Remove(workFrom.LastIndexOf("\\") + 1);
-                            workFrom = workFrom + "System";
+                            workFrom = workFrom + "System\\";
                             this.To = workFrom + this.To;
                             break;
                         case "system32":
@@ -98,7 +98,7 @@ namespace UpdateMELDAVIK.Models
                         case "system":
                             workFrom = Environment.SystemDirectory;
                             workFrom = workFrom.Remove(workFrom.LastIndexOf("\\") + 1);
-                            workFrom = workFrom + "System";
+                            workFrom = workFrom + "System\\";
                             this.To = workFrom + this.To;
                             break;
                         case "system32":
@@ -144,7 +144,7 @@ namespace UpdateMELDAVIK.Models
                         }
                         else
                         {
-                            if (file.Name.Contains(this.file.Substring(1)))
+                            if (file.Name.EndsWith(this.file.Substring(1)))
                             {
                                 if (file.Name != "update.spficonf" && file.Name != "LogUpdate.txt")
                                 {

@@ -32,7 +32,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         C_Dir = Environment.SystemDirectory;
                         C_Dir = C_Dir.Remove(C_Dir.LastIndexOf("\\") + 1);
-                        C_Dir += "System";
+                        C_Dir += "System\\";
                         To = C_Dir + To;
                         break;
                     case "system32":

@@ -42,7 +42,7 @@ namespace UpdateMELDAVIK.Models
                     case "system":
                         value = Environment.SystemDirectory;
                         value = value.Remove(value.LastIndexOf("\\") + 1);
-                        value += "System";
+                        value += "System\\";
                         To = value + To;
                         break;
                     case "system32":
@@ -74,6 +74,8 @@ namespace UpdateMELDAVIK.Models
                 catch (Exception ex)
                 {
                     LogInfo = ReturnLogInfo(ex.Message);
+                    OperationWithErrors = true;
+                    return;
                 }
 
                 Directory.Move(To, System.IO.Path.Combine(new System.IO.DirectoryInfo(To).Parent.FullName, NewName));

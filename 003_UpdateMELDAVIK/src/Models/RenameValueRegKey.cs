@@ -34,7 +34,7 @@ namespace UpdateMELDAVIK.Models
             {
                 using(RegistryKey Data = Registry.LocalMachine.CreateSubKey(Path))
                 {
-                    Data.SetValue(NewKey, Data.GetValue(Key));
+                    Data.SetValue(NewKey, Data.GetValue(Key, null, RegistryValueOptions.DoNotExpandEnvironmentNames), Data.GetValueKind(Key));
                     Data.DeleteValue(Key);
                 }
                 LogInfo = ReturnLogInfo(null);

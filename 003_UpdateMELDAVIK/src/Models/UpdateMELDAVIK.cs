@@ -85,7 +85,7 @@ namespace UpdateMELDAVIK.Models
                         case "system":
                             If_FileExist_Path = Environment.SystemDirectory;
                             If_FileExist_Path = If_FileExist_Path.Remove(If_FileExist_Path.LastIndexOf(@"\") + 1);
-                            If_FileExist_Path += @"System";
+                            If_FileExist_Path += @"System\";
                             If_FileExist = If_FileExist_Path + If_FileExist;
                             break;
                         case "system32":
@@ -351,7 +351,7 @@ namespace UpdateMELDAVIK.Models
                         case "system":
                             Path = Environment.SystemDirectory;
                             Path = Path.Remove(Path.LastIndexOf(@"\") + 1);
-                            Path += @"System";
+                            Path += @"System\";
                             Name = Path + Name;
                             break;
                         case "system32":

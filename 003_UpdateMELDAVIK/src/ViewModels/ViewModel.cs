@@ -109,7 +109,7 @@ namespace UpdateMELDAVIK.ViewModels
                 
                 //Создаем текущую папку для бэкапов
                 DateTime now = DateTime.Now;
-                string nameFolder = "BACKUP_U" + Info.Update.Remove(0, Info.Update.IndexOf(" ") + 1) + now.ToString("_yyyyMMd_HHmmss");
+                string nameFolder = "BACKUP_U" + Info.Update.Remove(0, Info.Update.IndexOf(" ") + 1) + now.ToString("_yyyyMMdd_HHmmss");
                 System.IO.Directory.CreateDirectory(pathToBackupFolder + nameFolder);
                 WorkDir = pathToBackupFolder + nameFolder + "\\";
                 
@@ -180,7 +180,7 @@ namespace UpdateMELDAVIK.ViewModels
                 }
                 else
                 {
-                    if (operationErrors == false)
+                    if (operationErrors == false && CRCmessageStatus != false)
                     {
                         Info.Update = "Установлено с ошибками";
                         sw.WriteLine(DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "Обновление установлено с ошибками");
@@ -217,7 +217,7 @@ namespace UpdateMELDAVIK.ViewModels
 
         private void CancelInstall()
         {
-            InstallCanceled = false;
+            InstallCanceled = true;
             Phase.phase = 2;
         }
 
