@@ -38,8 +38,7 @@ namespace UpdateMELDAVIK
                 Location = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 if (Location.Contains("ITS_PKS"))
                 {
-                    Microsoft.Win32.RegistryKey updateClient;
-                    updateClient = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client");
+                    using Microsoft.Win32.RegistryKey updateClient = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client");
                     // A missing key or value gives null here, and the resulting exception is
                     // handled by the outer catch, which shows the error text.
                     String CurrentUpdVersion = updateClient.GetValue("UpdateVersion").ToString();
@@ -49,7 +48,7 @@ namespace UpdateMELDAVIK
                     {
                         CurrentComplex.Text = "Текущая версия ПК \"Связь\"";
                         CurrentVersion.Text = CurrentUpdVersion;
-                        CurrentInstall.Text = "Версия инсталлятора " + Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client").GetValue("PKSVersion").ToString();
+                        CurrentInstall.Text = "Версия инсталлятора " + updateClient.GetValue("PKSVersion").ToString();
                     }
                     catch (Exception)
                     {
@@ -57,17 +56,16 @@ namespace UpdateMELDAVIK
                         // label never remains alongside the fallback value.
                         CurrentComplex.Text = "Комплекс взаимодействия с ПК \"Связь\"";
                         CurrentVersion.Text = CurrentUpdVersion;
-                        CurrentInstall.Text = "Версия инсталлятора " + Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client").GetValue("PKVVersion").ToString();
+                        CurrentInstall.Text = "Версия инсталлятора " + updateClient.GetValue("PKVVersion").ToString();
                     }
                 }
                 else
                 {
-                    Microsoft.Win32.RegistryKey updateClient;
-                    updateClient = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_GATE\Options\GATE");
+                    using Microsoft.Win32.RegistryKey updateClient = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_GATE\Options\GATE");
                     String CurrentUpdVersion = updateClient.GetValue("UpdateVersion").ToString();
                     CurrentComplex.Text = "Текущая версия ПТК \"Шлюз\"";
                     CurrentVersion.Text = CurrentUpdVersion;
-                    CurrentInstall.Text = "Версия инсталлятора " + Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_GATE\Options\GATE").GetValue("GateVersion").ToString();
+                    CurrentInstall.Text = "Версия инсталлятора " + updateClient.GetValue("GateVersion").ToString();
                 }
             }
             catch (Exception)

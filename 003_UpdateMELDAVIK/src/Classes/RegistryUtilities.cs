@@ -27,11 +27,11 @@ namespace UpdateMELDAVIK.Classes
      string newKeyName)
    {
      //Create new key
-     RegistryKey destinationKey = 
+     using RegistryKey destinationKey = 
        childKey.CreateSubKey(newKeyName);
 
      //Open the sourceKey we are copying from
-     RegistryKey sourceKey = parentKey.OpenSubKey(keyNameToCopy);
+     using RegistryKey sourceKey = parentKey.OpenSubKey(keyNameToCopy);
 
      // If the source key does not exist, OpenSubKey yields null and this call throws after the
      // destination key has already been created.
@@ -58,9 +58,9 @@ namespace UpdateMELDAVIK.Classes
      //Call myself 
      foreach(string sourceSubKeyName in sourceKey.GetSubKeyNames())
      {
-       RegistryKey sourceSubKey = 
+       using RegistryKey sourceSubKey = 
          sourceKey.OpenSubKey(sourceSubKeyName);
-       RegistryKey destSubKey =
+       using RegistryKey destSubKey =
          destinationKey.CreateSubKey(sourceSubKeyName);
        // Depth-first: each subkey's values are copied before its own children.
        RecurseCopyKey(sourceSubKey, destSubKey);

@@ -23,11 +23,14 @@ namespace UpdateMELDAVIK.Models
                 string my_File = "\"" + WorkDir + "\\" + this.Name + ".reg" + "\"";
                 string my_RegKey = "\"HKEY_LOCAL_MACHINE\\" + this.Path + "\"";
 
-                Process Editorprocess = new Process();
+                using Process Editorprocess = new Process();
                 Editorprocess.StartInfo.FileName = "regedit.exe";
                 Editorprocess.StartInfo.UseShellExecute = false;
-                Editorprocess = Process.Start("regedit.exe", @"/e " + my_File + " " + my_RegKey);
+                Editorprocess.StartInfo.Arguments = @"/e " + my_File + " " + my_RegKey;
+                Editorprocess.Start();
                 Editorprocess.WaitForExit();
+                if (Editorprocess.ExitCode != 0)
+                    throw new Exception("Код возврата (" + Editorprocess.ExitCode + ") не соответствует успешному (0).");
 
                 this.LogInfo = ReturnLogInfo(null);
             }

@@ -56,6 +56,7 @@ namespace UpdateMELDAVIK.Models
                     case "mqexits":
                         RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
                         value = baseKey.GetValue("FilePath").ToString();
+                        baseKey.Close();
                         From = value + "\\exits\\" + From;
                         break;
                 }
@@ -82,6 +83,7 @@ namespace UpdateMELDAVIK.Models
                         case "mqexits":
                             RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
                             value = baseKey.GetValue("FilePath").ToString();
+                            baseKey.Close();
                             To = value + "\\exits\\" + To;
                             break;
                     }
@@ -108,6 +110,7 @@ namespace UpdateMELDAVIK.Models
                         case "mqexits":
                             RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
                             value = baseKey.GetValue("FilePath").ToString();
+                            baseKey.Close();
                             To = value + "\\exits\\" + To;
                             break;
                     }

@@ -19,8 +19,8 @@ namespace UpdateMELDAVIK.Models
         {
             try
             {
-                RegistryKey OldDirectory = Registry.LocalMachine.OpenSubKey(this.SourcePath, true);
-                RegistryKey NewDirectory = Registry.LocalMachine.OpenSubKey(this.DestinationPath, true);
+                using RegistryKey OldDirectory = Registry.LocalMachine.OpenSubKey(this.SourcePath, true);
+                using RegistryKey NewDirectory = Registry.LocalMachine.OpenSubKey(this.DestinationPath, true);
                 RegistryUtilities ru = new RegistryUtilities();
 
                 ru.CopyKey(OldDirectory, this.SourceKey, NewDirectory, this.DestinationKey);

@@ -35,8 +35,8 @@ namespace UpdateMELDAVIK.Models
         {
             try
             {
-                RegistryKey Data_S = Registry.LocalMachine.CreateSubKey(SourcePath);
-                RegistryKey Data_D = Registry.LocalMachine.CreateSubKey(DestinationPath);
+                using RegistryKey Data_S = Registry.LocalMachine.OpenSubKey(SourcePath);
+                using RegistryKey Data_D = Registry.LocalMachine.CreateSubKey(DestinationPath);
 
                 Data_D.SetValue(DestinationKey, Data_S.GetValue(SourceKey));
                 LogInfo = ReturnLogInfo(null);

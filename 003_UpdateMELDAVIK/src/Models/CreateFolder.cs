@@ -49,6 +49,7 @@ namespace UpdateMELDAVIK.Models
                     case "mqexits":
                         RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
                         value = baseKey.GetValue("FilePath").ToString();
+                        baseKey.Close();
                         To = value + "\\exits\\" + To;
                         break;
                 }

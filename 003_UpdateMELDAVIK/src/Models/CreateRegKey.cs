@@ -19,7 +19,7 @@ namespace UpdateMELDAVIK.Models
         {
             try
             {
-                Registry.LocalMachine.CreateSubKey(this.Path + "\\" + this.Key);
+                Registry.LocalMachine.CreateSubKey(this.Path + "\\" + this.Key).Close();
 
                 this.LogInfo = ReturnLogInfo(null);
             }

@@ -53,6 +53,7 @@ namespace UpdateMELDAVIK.Models
                     case "mqexits":
                         RegistryKey LocalUKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\IBM\\MQSeries\\CurrentVersion");
                         workFrom = LocalUKey.GetValue("FilePath").ToString();
+                        LocalUKey.Close();
                         this.From = workFrom + "\\exits\\" + this.From;
                         break;
                 }

@@ -19,7 +19,7 @@ namespace UpdateMELDAVIK.Models
         {
             try
             {
-                RegistryKey Directory = Registry.LocalMachine.OpenSubKey(this.Path, true);
+                using RegistryKey Directory = Registry.LocalMachine.OpenSubKey(this.Path, true);
                 Directory.DeleteSubKeyTree(Key);
 
                 this.LogInfo = ReturnLogInfo(null);

@@ -19,7 +19,7 @@ namespace UpdateMELDAVIK.Models
         {
             try
             {
-                using (RegistryKey Creation = Registry.LocalMachine.CreateSubKey(this.Path))
+                using (RegistryKey Creation = Registry.LocalMachine.OpenSubKey(this.Path, true))
                 {
                     Creation.DeleteValue(this.Key);
                 }

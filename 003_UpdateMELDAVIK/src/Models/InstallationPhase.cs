@@ -57,10 +57,10 @@ namespace UpdateMELDAVIK.Models
                     string filepathFull = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                     string FileFullPath = filepathFull + "\\ForceCRC.exe";
 
-                    Process proc = new Process();
+                    using Process proc = new Process();
                     proc.StartInfo.FileName = FileFullPath;
                     proc.StartInfo.UseShellExecute = false;
-                    proc = Process.Start(FileFullPath);
+                    proc.Start();
                     // Checks every half second until the tool finishes, so this call does not
                     // return before the exit code is known.
                     while (!proc.HasExited)

@@ -57,6 +57,7 @@ namespace UpdateMELDAVIK.Models
                     case "mqexits":
                         RegistryKey LocalUKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\IBM\\MQSeries\\CurrentVersion");
                         workFrom = LocalUKey.GetValue("FilePath").ToString();
+                        LocalUKey.Close();
                         this.From = workFrom + "\\exits\\" + this.From;
                         break;
                 }
@@ -82,6 +83,7 @@ namespace UpdateMELDAVIK.Models
                         case "mqexits":
                             RegistryKey MQKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\IBM\\MQSeries\\CurrentVersion");
                             workFrom = MQKey.GetValue("FilePath").ToString();
+                            MQKey.Close();
                             this.To = workFrom + "\\exits\\" + this.To;
                             break;
                     }
@@ -108,6 +110,7 @@ namespace UpdateMELDAVIK.Models
                         case "mqexits":
                             RegistryKey MQKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\IBM\\MQSeries\\CurrentVersion");
                             workFrom = MQKey.GetValue("FilePath").ToString();
+                            MQKey.Close();
                             this.To = workFrom + "\\exits\\" + this.To;
                             break;
                     }

@@ -43,6 +43,7 @@ namespace UpdateMELDAVIK.Models
                         RegistryKey CurrentVersion;
                         CurrentVersion = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                         C_Dir = CurrentVersion.GetValue("FilePath").ToString();
+                        CurrentVersion.Close();
                         To = C_Dir + @"\exits\" + To;
                         break;
                 }

@@ -20,7 +20,7 @@ namespace UpdateMELDAVIK.Models
         {
             try
             {
-                RegistryKey Directory = Registry.LocalMachine.OpenSubKey(this.Path, true);
+                using RegistryKey Directory = Registry.LocalMachine.OpenSubKey(this.Path, true);
                 RegistryUtilities ru = new RegistryUtilities();
 
                 ru.RenameSubKey(Directory, Key, NewKey);

@@ -103,6 +103,7 @@ namespace UpdateMELDAVIK.Models
                             RegistryKey mqKey = null;
                             mqKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                             If_FileExist_Path = mqKey.GetValue("FilePath").ToString();
+                            mqKey.Close();
                             If_FileExist = If_FileExist_Path + @"\exits\" + If_FileExist;
                             break;
                     }
@@ -229,7 +230,7 @@ namespace UpdateMELDAVIK.Models
                 {
                     case "gate":
                         {
-                            RegistryKey store = Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_GATE\Options\GATE");
+                            using RegistryKey store = Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_GATE\Options\GATE");
                             string UpdateVersion = store.GetValue("UpdateVersion").ToString();
                             currentVersion = UpdateVersion;
                             for (int i = 0; i < count; i++)
@@ -245,7 +246,7 @@ namespace UpdateMELDAVIK.Models
                         }
                     case "pkv":
                         {
-                            RegistryKey store = Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client");
+                            using RegistryKey store = Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client");
                             string UpdateVersion = store.GetValue("UpdateVersion").ToString();
                             currentVersion = UpdateVersion;
                             for (int i = 0; i < count; i++)
@@ -261,7 +262,7 @@ namespace UpdateMELDAVIK.Models
                         }
                     case "pks":
                         {
-                            RegistryKey store = Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client");
+                            using RegistryKey store = Registry.LocalMachine.OpenSubKey(@"Software\VELVERO\ITS_PKS\Options\Client");
                             string UpdateVersion = store.GetValue("UpdateVersion").ToString();
                             currentVersion = UpdateVersion;
                             for (int i = 0; i < count; i++)
@@ -362,6 +363,7 @@ namespace UpdateMELDAVIK.Models
                             RegistryKey mqKey = null;
                             mqKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                             Path = mqKey.GetValue("FilePath").ToString();
+                            mqKey.Close();
                             Name = Path + @"\exits\" + Name;
                             break;
                         case "package":
@@ -372,10 +374,11 @@ namespace UpdateMELDAVIK.Models
                     }
                 }
 
-                System.Diagnostics.Process startProc = new System.Diagnostics.Process();
+                using System.Diagnostics.Process startProc = new System.Diagnostics.Process();
                 startProc.StartInfo.FileName = Name;  // запускаемый файл
                 startProc.StartInfo.UseShellExecute = false; // Отключение запуска через оболочку
-                startProc = System.Diagnostics.Process.Start(Name, Params);
+                startProc.StartInfo.Arguments = Params;
+                startProc.Start();
 
                 while (!startProc.HasExited)
                 {
@@ -469,10 +472,10 @@ namespace UpdateMELDAVIK.Models
                 String _path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 _path = _path.Remove(_path.LastIndexOf(@"\") + 1);
 
-                RegistryKey store = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\VELVERO\ITS_GATE\Options\Gate");
+                using RegistryKey store = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\VELVERO\ITS_GATE\Options\Gate");
                 string GateId = store.GetValue("GateID").ToString();
                 GateId = "DB2_" + GateId.Substring(4);
-                System.Diagnostics.Process startProc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
+                using System.Diagnostics.Process startProc = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
                 {
                     UseShellExecute = false,
                     WorkingDirectory = _path + "Bin\\BIND\\",

@@ -114,7 +114,7 @@ namespace UpdateMELDAVIK.ViewModels
                 WorkDir = pathToBackupFolder + nameFolder + "\\";
                 
                 // Создаем журнал
-                StreamWriter sw = new StreamWriter(WorkDir + "LogUpdate.txt", true);
+                using StreamWriter sw = new StreamWriter(WorkDir + "LogUpdate.txt", true);
                 sw.WriteLine(DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "Обновление СПФИ");
                 sw.WriteLine(DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + Info.Target);
                 sw.WriteLine(DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + Info.Update);
@@ -335,7 +335,7 @@ namespace UpdateMELDAVIK.ViewModels
         {
             try
             {
-                RegistryKey rk;
+                RegistryKey rk = null;
                 switch (Info._TargetVersion)
                 {
                     case "GATE":
@@ -351,6 +351,7 @@ namespace UpdateMELDAVIK.ViewModels
                         System.Diagnostics.Process.Start("SMTPMailSender.exe", "\"" + WorkDir + "LogUpdate.txt\" \"Установка обновления Комплекса взаимодействия с ПК \"\"Связь\"\" (" + rk.GetValue("GateID") + ")\"");
                         break;
                 }
+                rk?.Close();
             }
             catch (Exception e)
             {
