@@ -99,14 +99,22 @@ namespace Tests
         }
 
         /// <summary>
+        /// The backup folder the operations are given, as Install gives its own.
+        /// </summary>
+        private static string Work
+        {
+            get { return Directory.CreateDirectory("Backups/work").FullName + "/"; }
+        }
+
+        /// <summary>
         /// Runs one operation of the package's command list as Install runs it.
         /// </summary>
-        private static BaseOperation Run(string command)
+        private static BaseOperation Run(ViewModel model, string command)
         {
             var document = new XmlDocument();
             document.LoadXml(command);
-            var operation = (BaseOperation) new ViewModel().GetOperation(document.DocumentElement);
-            operation.WorkDir = Directory.CreateDirectory("Backups/work").FullName + "/";
+            var operation = (BaseOperation) model.GetOperation(document.DocumentElement);
+            operation.WorkDir = Work;
             operation.RunOperation();
             return operation;
         }
@@ -114,11 +122,11 @@ namespace Tests
         [Fact]
         public void Registry_values_keep_their_types_when_written_and_renamed()
         {
-            Load(Package);
-            Run(@"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Bin"" Type=""REG_BINARY"">0A0B</changevalueregkey>");
-            Run(@"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Multi"" Type=""REG_MULTI_SZ"">one</changevalueregkey>");
-            Run(@"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Big"" Type=""REG_QWORD"">5000000000</changevalueregkey>");
-            Run(@"<renamevalueregkey Path=""SOFTWARE\UPDT"" Key=""Big"">Renamed</renamevalueregkey>");
+            var model = Load(Package);
+            Run(model, @"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Bin"" Type=""REG_BINARY"">0A0B</changevalueregkey>");
+            Run(model, @"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Multi"" Type=""REG_MULTI_SZ"">one</changevalueregkey>");
+            Run(model, @"<changevalueregkey Path=""SOFTWARE\UPDT"" Key=""Big"" Type=""REG_QWORD"">5000000000</changevalueregkey>");
+            Run(model, @"<renamevalueregkey Path=""SOFTWARE\UPDT"" Key=""Big"">Renamed</renamevalueregkey>");
 
             var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\UPDT");
             Assert.Equal(new byte[] { 10, 11 }, key.GetValue("Bin"));
@@ -131,23 +139,23 @@ namespace Tests
         [Fact]
         public void An_extension_mask_takes_only_the_names_that_end_with_it()
         {
-            Load(Package);
+            var model = Load(Package);
             Directory.CreateDirectory("logs");
             File.WriteAllText("logs/a.txt", "");
             File.WriteAllText("logs/a.txt.bak", "");
-            Run(@"<deletefile Path="""" From=""logs/"">*.txt</deletefile>");
+            Run(model, @"<deletefile Path="""" From=""logs/"">*.txt</deletefile>");
             Assert.Equal(new[] { "a.txt.bak" }, Directory.GetFiles("logs").Select(Path.GetFileName));
         }
 
         [Fact]
         public void A_folder_whose_backup_fails_is_neither_deleted_nor_renamed()
         {
-            Load(Package);
+            var model = Load(Package);
             Directory.CreateDirectory("keep");
-            File.WriteAllText(Directory.CreateDirectory("Backups/work").FullName + "/keep", "");
+            File.WriteAllText(Work + "keep", "");
 
-            Assert.Equal(Status.OperationWithErrors, (Status) Run(@"<deletefolder Path="""" From=""keep/"" />").Status);
-            Assert.Equal(Status.OperationWithErrors, (Status) Run(@"<renamefolder Path="""" To=""keep/"" NewName=""gone"" />").Status);
+            Assert.Equal(Status.OperationWithErrors, (Status) Run(model, @"<deletefolder Path="""" From=""keep/"" />").Status);
+            Assert.Equal(Status.OperationWithErrors, (Status) Run(model, @"<renamefolder Path="""" To=""keep/"" NewName=""gone"" />").Status);
             Assert.True(Directory.Exists("keep"));
             Assert.False(Directory.Exists("gone"));
         }
@@ -176,7 +184,7 @@ namespace Tests
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VELVERO\ITS_PKS\Options\Client").SetValue("UpdateVersion", "2.0");
             var model = Load(Package);
             File.WriteAllText(_data + "a.txt", "new");
-            var work = Directory.CreateDirectory("Backups/work").FullName + "/";
+            var work = Work;
 
             var operations = model.Operations.Collection.Select(element => (BaseOperation) model.GetOperation((XmlElement) element)).ToList();
             foreach (var operation in operations)
