@@ -135,31 +135,31 @@ namespace UpdateMELDAVIK.ViewModels
                 for (int i = 0; i < Operations.Collection.Count(); i++)
                 {
                     // Получаем/Создаем текущую операцию
-                    object TempOper = GetOperation(Operations.Collection[i] as XmlElement);
+                    BaseOperation TempOper = GetOperation(Operations.Collection[i] as XmlElement) as BaseOperation;
                     
                     // Добавляем в интерфейс сообщение, что Операция начата
-                    Operations.Descriptions.Add(new ViewOperation((TempOper as BaseOperation).Status, (TempOper as BaseOperation).ReturnDesciption()));
-                    Operations.Descriptions[i].status = 1;
+                    Operations.Descriptions.Add(new ViewOperation(TempOper.Status, TempOper.ReturnDesciption()));
+                    Operations.Descriptions[i].status = (byte)Enum.Status.InProgress;
 
                     // Обновляем Рабочую Папку
-                    (TempOper as BaseOperation).WorkDir = WorkDir;
+                    TempOper.WorkDir = WorkDir;
 
                     // Выполняем Операциию
-                    (TempOper as BaseOperation).RunOperation();
+                    TempOper.RunOperation();
 
                     // Добавляем события в Журнал
-                    sw.WriteLine((TempOper as BaseOperation).LogInfo);
+                    sw.WriteLine(TempOper.LogInfo);
                     sw.Flush();
 
                     // Выводим состояние операции
-                    Operations.Descriptions[i].status = (TempOper as BaseOperation).Status;
+                    Operations.Descriptions[i].status = TempOper.Status;
 
                     // Меняем значение общего статуса
-                    if (Operations.Descriptions[i].status != 2 && Operations.Descriptions[i].status != 4)
+                    if (Operations.Descriptions[i].status != (byte)Enum.Status.Finished && Operations.Descriptions[i].status != (byte)Enum.Status.Skipped)
                         operationsStatus = false;
 
                     // Проверяем Specific Code
-                    if (Operations.Descriptions[i].status == 5 || Operations.Descriptions[i].status == 3)
+                    if (Operations.Descriptions[i].status == (byte)Enum.Status.Error || Operations.Descriptions[i].status == (byte)Enum.Status.OperationWithErrors)
                     {
                         operationErrors = true;
                         break;
