@@ -100,8 +100,7 @@ namespace UpdateMELDAVIK.Models
                             If_FileExist = If_FileExist_Path + @"\" + If_FileExist;
                             break;
                         case "mqexits":
-                            RegistryKey mqKey = null;
-                            mqKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
+                            RegistryKey mqKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                             If_FileExist_Path = mqKey.GetValue("FilePath").ToString();
                             mqKey.Close();
                             If_FileExist = If_FileExist_Path + @"\exits\" + If_FileExist;
@@ -298,7 +297,7 @@ namespace UpdateMELDAVIK.Models
         {
             if (ErrorDescription == null)
             {
-                if (Status != 5)
+                if (Status != (byte)Enum.Status.Error)
                     return DateTime.Now.ToString("[yyyy-MM-dd HH:mm:ss] ") + "CheckVersion: " + "Проверка наличия предыдущего обновления(ий): " + Versions + "\r\n" + new string(' ', 22) + "Статус: УСПЕШНО";
                 else
                 {
@@ -345,7 +344,7 @@ namespace UpdateMELDAVIK.Models
                     switch (Path.ToLower())
                     {
                         case "complex":
-                            Path = Path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                            Path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                             Path = Path.Remove(Path.LastIndexOf(@"\") + 1);
                             Name = Path + Name;
                             break;
@@ -360,8 +359,7 @@ namespace UpdateMELDAVIK.Models
                             Name = Path + @"\" + Name;
                             break;
                         case "mqexits":
-                            RegistryKey mqKey = null;
-                            mqKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
+                            RegistryKey mqKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                             Path = mqKey.GetValue("FilePath").ToString();
                             mqKey.Close();
                             Name = Path + @"\exits\" + Name;
