@@ -54,7 +54,7 @@ namespace UpdateMELDAVIK.Models
                         From = value + "\\" + From;
                         break;
                     case "mqexits":
-                        RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
+                        RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                         value = baseKey.GetValue("FilePath").ToString();
                         baseKey.Close();
                         From = value + "\\exits\\" + From;
@@ -81,7 +81,7 @@ namespace UpdateMELDAVIK.Models
                             To = value + "\\" + To;
                             break;
                         case "mqexits":
-                            RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
+                            RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                             value = baseKey.GetValue("FilePath").ToString();
                             baseKey.Close();
                             To = value + "\\exits\\" + To;
@@ -108,7 +108,7 @@ namespace UpdateMELDAVIK.Models
                             To = value + "\\" + To;
                             break;
                         case "mqexits":
-                            RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
+                            RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                             value = baseKey.GetValue("FilePath").ToString();
                             baseKey.Close();
                             To = value + "\\exits\\" + To;

@@ -47,7 +47,7 @@ namespace UpdateMELDAVIK.Models
                         To = value + "\\" + To;
                         break;
                     case "mqexits":
-                        RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
+                        RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                         value = baseKey.GetValue("FilePath").ToString();
                         baseKey.Close();
                         To = value + "\\exits\\" + To;

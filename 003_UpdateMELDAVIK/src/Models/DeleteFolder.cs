@@ -50,7 +50,7 @@ namespace UpdateMELDAVIK.Models
                         From = value + "\\" + From;
                         break;
                     case "mqexits":
-                        RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion"); ;
+                        RegistryKey baseKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                         value = baseKey.GetValue("FilePath").ToString();
                         baseKey.Close();
                         From = value + "\\exits\\" + From;
