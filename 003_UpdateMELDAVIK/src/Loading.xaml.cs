@@ -56,7 +56,7 @@ namespace UpdateMELDAVIK
                 int ticks = 0;
                 t.Start();
                 t.Interval = TimeSpan.FromSeconds(0.7);
-                t.Tick += (param0, param1) =>
+                t.Tick += (sender, args) =>
                 {
                     ticks++;
                     switch (ticks)
