@@ -43,12 +43,12 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
         /// <summary>
         /// Ветка настроек I1 основной
         /// </summary>
-        private static RegistryKey _GetPKSInFinDoc;
+        private static RegistryKey _PKSInFinDoc;
 
         /// <summary>
         /// Ветка настроек оабота Шлюза очереди исходящих документ
         /// </summary>
-        private static RegistryKey _GetPKSOutOutQueGate;
+        private static RegistryKey _PKSOutOutQueGate;
 
         #endregion
 
@@ -117,7 +117,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
         /// <returns> Ключ для настройки .</returns>
         public static RegistryKey GetPKSInFinDoc()
         {
-            return _GetPKSInFinDoc.GetOrOpenEx(Properties.Settings.Default.PKSInFinDoc, true);
+            return _PKSInFinDoc.GetOrOpenEx(Properties.Settings.Default.PKSInFinDoc, true);
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
         /// <returns> Ключ для настройки .</returns>
         public static RegistryKey GetPKSOutOutQueGate()
         {
-            return _GetPKSOutOutQueGate.GetOrOpenEx(Properties.Settings.Default.PKSOutQueGate, true);
+            return _PKSOutOutQueGate.GetOrOpenEx(Properties.Settings.Default.PKSOutQueGate, true);
         }
 
         /// <summary>
@@ -164,11 +164,11 @@ namespace ZenroTo.Common.ControlSnapIn.PKS
 
             try
             {
-                var pathIstall = Option.BinPath.Value.Get<string>();
+                var pathInstall = Option.BinPath.Value.Get<string>();
 
-                if (pathIstall != null)
+                if (pathInstall != null)
                 {
-                    var initializeList = Handler.Initialize(GetHandlersKey(), true, pathIstall);
+                    var initializeList = Handler.Initialize(GetHandlersKey(), true, pathInstall);
 
                     _handlers = initializeList.Where(n => n.Enable).OrderBy(n => n.Name).ToList();
                 }
