@@ -205,8 +205,7 @@ namespace ZenroTo.Common.ControlSnapIn.BaseClasses
         protected bool IsRunning()
         {
             var process = InnerProcess;
-            var isRunning = process != null;
-            return isRunning && !process.HasExited;
+            return process != null && !process.HasExited;
         }
 
         /// <summary>
@@ -223,8 +222,6 @@ namespace ZenroTo.Common.ControlSnapIn.BaseClasses
         /// </summary>
         protected virtual bool Run()
         {
-            bool result;
-
             // A running program is not started again. Its main window is brought to the
             // foreground, and the method returns false.
             if (!IsRunning())
@@ -237,12 +234,12 @@ namespace ZenroTo.Common.ControlSnapIn.BaseClasses
                     InnerProcess = Process.Start(GetProcessStartInfo());
                     OnStarted();
 
-                    result = true;
+                    return true;
                 }
                 catch(Exception exception)
                 {
                     Logging.Instance.Put(exception, new [] { string.Format("{0}\n{1}", Description, GetFullPath()) });
-                    result = false;
+                    return false;
                 }
             }
             else
@@ -250,8 +247,6 @@ namespace ZenroTo.Common.ControlSnapIn.BaseClasses
                 SetOnTop();
                 return false;
             }
-
-            return result;
         }
     }
 
