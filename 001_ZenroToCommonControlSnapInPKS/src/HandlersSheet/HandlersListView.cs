@@ -321,9 +321,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS.HandlersSheet
 
         protected override void OnModeAction(Action action, AsyncStatus status)
         {
-            ActionName type = (ActionName) action.Tag;
-
-            switch (type)
+            switch ((ActionName) action.Tag)
             {
                 case ActionName.UseDefaultIcon:
                     IconLoader.ChangeScheme(false);
@@ -384,18 +382,18 @@ namespace ZenroTo.Common.ControlSnapIn.PKS.HandlersSheet
             }
         }
 
-        internal void UpdateCell(Handler obj, string column, bool force = true)
+        internal void UpdateCell(Handler handler, string column, bool force = true)
         {
             lock (this)
             {
                 for (int i = 0; i < ResultNodes.Count; i++)
                 {
-                    if (ResultNodes[i].DisplayName.Equals(obj.Name))
+                    if (ResultNodes[i].DisplayName.Equals(handler.Name))
                     {
                         if (column.Equals(Resources.TableState))
                         {
-                            string displayState = obj.StateAsString();
-                            int iconId = IconLoader.GetHandlerIconId(obj.State);
+                            string displayState = handler.StateAsString();
+                            int iconId = IconLoader.GetHandlerIconId(handler.State);
 
                             if (!displayState.Equals(ResultNodes[i].SubItemDisplayNames[GetColumnIndex(column)]) ||
                                 !iconId.Equals(ResultNodes[i].ImageIndex) || force)
@@ -406,7 +404,7 @@ namespace ZenroTo.Common.ControlSnapIn.PKS.HandlersSheet
                         }
                         if (column.Equals(Resources.TableAutoRun))
                         {
-                            string displayRunMode = obj.RunModeAsString();
+                            string displayRunMode = handler.RunModeAsString();
                             int columnIndex = GetColumnIndex(column);
 
                             if (!displayRunMode.Equals(ResultNodes[i].SubItemDisplayNames[columnIndex]) || force)
