@@ -2,7 +2,6 @@
  * Passes the shared Settings instance, its full type name and the executing assembly to
  * ConfigManager.UpdateConfigFromFolder.
  */
-using System.Configuration;
 using System.Reflection;
 using ZenroTo.Core.Configs;
 using ZenroTo.Wrapper.WinApi;
@@ -15,7 +14,7 @@ namespace ZenroTo.Common.ControlSnapIn
         public static void Initialization()
         {
             ConfigManager.UpdateConfigFromFolder(
-                (ApplicationSettingsBase) Settings.Default,
+                Settings.Default,
                 typeof (Settings).FullName,
                 Assembly.GetExecutingAssembly());
         }
