@@ -40,8 +40,7 @@ namespace UpdateMELDAVIK.Models
                         To = C_Dir + @"\" + To;
                         break;
                     case "mqexits":
-                        RegistryKey CurrentVersion;
-                        CurrentVersion = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
+                        RegistryKey CurrentVersion = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\IBM\MQSeries\CurrentVersion");
                         C_Dir = CurrentVersion.GetValue("FilePath").ToString();
                         CurrentVersion.Close();
                         To = C_Dir + @"\exits\" + To;
