@@ -113,7 +113,12 @@ namespace Tests
         {
             var document = new XmlDocument();
             document.LoadXml(command);
-            var operation = (BaseOperation) model.GetOperation(document.DocumentElement);
+            return Run(model, document.DocumentElement);
+        }
+
+        private static BaseOperation Run(ViewModel model, XmlElement command)
+        {
+            var operation = (BaseOperation) model.GetOperation(command);
             operation.WorkDir = Work;
             operation.RunOperation();
             return operation;
@@ -184,14 +189,8 @@ namespace Tests
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VELVERO\ITS_PKS\Options\Client").SetValue("UpdateVersion", "2.0");
             var model = Load(Package);
             File.WriteAllText(_data + "a.txt", "new");
-            var work = Work;
 
-            var operations = model.Operations.Collection.Select(element => (BaseOperation) model.GetOperation((XmlElement) element)).ToList();
-            foreach (var operation in operations)
-            {
-                operation.WorkDir = work;
-                operation.RunOperation();
-            }
+            var operations = model.Operations.Collection.Select(element => Run(model, (XmlElement) element)).ToList();
 
             var statuses = operations.Select(operation => (Status) operation.Status).ToList();
             Assert.All(statuses.Take(19), status => Assert.Equal(Status.Finished, status));
@@ -203,7 +202,7 @@ namespace Tests
             Assert.True(Directory.Exists("app/conf"));
             Assert.Empty(Directory.GetFileSystemEntries("app/conf"));
             Assert.False(File.Exists("app/a.txt"));
-            Assert.Equal("new", File.ReadAllText(work + "app/a.txt"));
+            Assert.Equal("new", File.ReadAllText(Work + "app/a.txt"));
             Assert.False(Directory.Exists("copy") || Directory.Exists("renamed") || Directory.Exists("moved"));
             Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\UPD"));
         }
